@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace IxriNor.Helpers.Dependency
+{
+    /// <summary>
+    /// Adds nothing to WebView; only its type differs.
+    /// </summary>
+    class TransWebView : WebView
+    {
+        public TransWebView()
+        {
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxriNor.Views.ChildConsent
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class ViewMatchConsent : ContentView
+    {
+        double x, y;
+
+        public ViewMatchConsent ()
+		{
+			InitializeComponent ();
+            PanGestureRecognizer panGesture = new PanGestureRecognizer();
+            panGesture.PanUpdated += OnPanUpdated;
+
+            // The recognizer sits on this view but moves only Content.
+            GestureRecognizers.Add(panGesture);
+        }
+
+        /// <summary>
+        /// Translation follows the running totals from where the drag started, so each new pan
+        /// begins from zero offset and the content jumps back.
+        /// </summary>
+        void OnPanUpdated(object sender, PanUpdatedEventArgs e)
+        {
+            switch (e.StatusType)
+            {
+                case GestureStatus.Running:
+                    Content.TranslationX = e.TotalX;
+                    Content.TranslationY = e.TotalY;
+                    break;
+
+                // x and y keep the last resting offset after a drag completes.
+                case GestureStatus.Completed:
+                    x = Content.TranslationX;
+                    y = Content.TranslationY;
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+
+using IxriNor.Helpers;
+using IxriNor.Helpers.Constants;
+using IxriNor.Helpers.Database;
+using IxriNor.Helpers.Dependency;
+using IxriNor.Helpers.System;
+using IxriNor.Models;
+using IxriNor.Views.ChildSplashScreen;
+
+using Xamarin.Forms;
+using IxriNor.Models.LocalResource;
+
+namespace IxriNor.Views.ChildPassword
+{
+    public partial class ViewChangePassord : ContentView
+    {
+        public ViewChangePassord()
+        {
+            InitializeComponent();
+            SetOnLoadData();
+        }
+        void SetOnLoadData()
+        {
+            // On first login the user has no old password to type, so the field is hidden and
+            // filled from the first-login data. The flag is cleared at once, so later visits show
+            // the field again.
+            if (Globals.IsFirstLogin)
+            {
+                Globals.IsFirstLogin = false;
+                StackOldPassword.IsVisible = false;
+                TextOldPassword.Text = Response.FirstLoginData.Password;
+            }
+            TextUsername.Text = Response.FirstLoginData.Username;
+            TextOldPassword.PlaceholderColor = Color.FromHex(Colors.DarkBlue);
+            TextNewPassword.PlaceholderColor = Color.FromHex(Colors.DarkBlue);
+            TextConfirmPassword.PlaceholderColor = Color.FromHex(Colors.DarkBlue);
+            TextSumbit.TextColor = Color.White;
+            TextOldPassword.Placeholder = Messages.TextOldPassword;
+            TextNewPassword.Placeholder = Messages.TextNewPassword;
+            TextConfirmPassword.Placeholder = Messages.TextConfirmPassword;
+            var tgr = new TapGestureRecognizer();
+            TextSumbit.GestureRecognizers.Add(tgr);
+            tgr.Tapped += TapStackSubmit_Tapped;
+            // The user is treated as logged out until the sign-in after the change succeeds.
+            Globals.IsUserLoggedIn = false;
+        }
+
+        void ShowErrorMessage(string message)
+        {
+            DependencyService.Get<ToastMessage>().ShowToastMessage(message);
+        }
+
+        async void TapStackSubmit_Tapped(object sender, EventArgs e)
+        {
+            if (string.IsNullOrEmpty(TextOldPassword.Text))
+            {
+                ShowErrorMessage("Please enter your password.");
+                TextOldPassword.Focus();
+            }
+            else if (string.IsNullOrEmpty(TextNewPassword.Text))
+            {
+                ShowErrorMessage("Please enter your new password.");
+                TextNewPassword.Focus();
+            }
+            else if (TextNewPassword.Text.Length < 6 || !ValidationHelpers.IsPasswordValid(TextNewPassword.Text))
+            {
+                ShowErrorMessage("New password must contain 1 Uppercase, 1 Lowercase, 1 Special Character 1 Numerical digit & a total of at least 6 characters.");
+                TextNewPassword.Focus();
+            }
+            else if (!TextNewPassword.Text.Equals(TextConfirmPassword.Text))
+            {
+                ShowErrorMessage("New password and confirm password are not same.");
+                TextConfirmPassword.Focus();
+            }
+            else
+            {
+                // The loading indicator is cleared at the end only. An exception from the blocking
+                // call below leaves it showing.
+                PagePassword.SetLoadingVisibility(true);
+                ChangePassword change = new ChangePassword
+                {
+                    Token = Response.FirstLoginData.Token,
+                    NewPassword = TextNewPassword.Text.ToString().Trim(),
+                    OldPassword = TextOldPassword.Text.ToString().Trim()
+                };
+                PasswordHelpers Password = new PasswordHelpers();
+                // This blocks on the async change with .Result. A null result means failure: no
+                // message is shown and the user stays on this screen.
+                var PasswordResult = Password.DoChangePasswordAsync(change).Result;
+                if (PasswordResult != null)
+                {
+                    ShowErrorMessage("Password successfully updated.");
+                    LoginHelpers Login = new LoginHelpers();
+                    {
+                        // Signs in again with the new password so a fresh session replaces the
+                        // token used for the change.
+                        var result = new LoginLayer
+                        {
+                            Username = TextUsername.Text.ToString().Trim(),
+                            Password = TextNewPassword.Text.ToString().Trim()
+                        };
+                        var LoginResult = await Login.DoLoginAsync(result);
+                        if (LoginResult)
+                        {
+                            AccountHelpers.SaveUserData(Response.Login);
+                            Globals.IsUserLoggedIn = true;
+                        }
+                        // Navigation to PageHome happens whether or not the re-login succeeded.
+                        // User data is saved only on success.
+                        Application.Current.MainPage = new PageHome();
+                    }
+                }
+                PagePassword.SetLoadingVisibility(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using Plugin.Geolocator;
+using System;
+using Xamarin.Forms;
+using IxriNor.Helpers.Constants;
+using IxriNor.Views.ChildPassword;
+
+namespace IxriNor.Views
+{
+    public partial class PagePassword : ContentPage
+    {
+        /// <summary>
+        /// Static handle to the most recently constructed page, so child views can reach
+        /// StackLoading through SetLoadingVisibility without holding a page reference.
+        /// </summary>
+        public static PagePassword PagePasswordCS;
+        public PagePassword()
+        {
+            InitializeComponent();
+
+            PagePasswordCS = this;
+        }
+
+        protected override void OnAppearing()
+        {
+            if (Globals.IsUserLoggedIn)
+            {
+                // OnAppearing runs on every appearance, and each run adds another child view
+                // without removing the earlier one.
+                StackPasswordChild.Children.Add(new ViewChangePassord());
+            }
+            else
+            {
+                StackPasswordChild.Children.Add(new ViewResetPassword());
+            }
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            // Replaces the whole navigation root with the login page; returning true stops the
+            // platform from also handling the back press.
+            App.Current.MainPage = new PageLogin();
+
+            return true;
+        }
+
+        public static void SetLoadingVisibility(Boolean IsVisible)
+        {
+            PagePasswordCS.StackLoading.IsVisible = IsVisible;
+        }
+    }
+}
