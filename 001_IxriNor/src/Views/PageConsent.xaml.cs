@@ -6,7 +6,7 @@ using IxriNor.Helpers.Database;
 using IxriNor.Models;
 using IxriNor.Models.LocalResource;
 using IxriNor.Views.ChildSplashScreen;
-using static IxriNor.Helpers.Constants;
+using IxriNor.Helpers.Constants;
 
 namespace IxriNor.Views
 {

@@ -3,7 +3,7 @@ using System;
 using Xamarin.Forms;
 using IxriNor.Models.LocalResource;
 using IxriNor.Views.ChildSplashScreen;
-using static IxriNor.Helpers.Constants;
+using IxriNor.Helpers.Constants;
 
 namespace IxriNor.Views
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using IxriNor.Views.ChildSplashScreen;
-using static IxriNor.Helpers.Constants;
+using IxriNor.Helpers.Constants;
 using IxriNor.Models.LocalResource;
 
 namespace IxriNor.Views

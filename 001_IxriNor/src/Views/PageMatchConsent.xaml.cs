@@ -8,12 +8,8 @@ using IxriNor.Models.LocalResource;
 using IxriNor.Helpers.Constants;
 using IxriNor.Helpers.Dependency;
 using IxriNor.Helpers.Database;
-using IxriNor.Views.Templates;
-using IxriNor.Helpers.Extendables;
 using IxriNor.Views.ChildSplashScreen;
 using Plugin.Connectivity;
-using IxriNor.Helpers.Messaging;
-using IxriNor.Views.ParentSplashScreen;
 
 using Rg.Plugins.Popup.Services;
 
@@ -440,7 +436,7 @@ namespace IxriNor.Views
             Application.Current.MainPage = new ChildSplashScreen.PageHome();
 		}
 
-		public static void SetPopupVisibility(Boolean isVisible, ContentView view)
+		public static void SetPopupVisibility(Boolean isVisible, ContentView view = null)
 		{
 		}
 	}

@@ -1,7 +1,7 @@
 using System;
 
 using Xamarin.Forms;
-using IxriNor.Helpers;
+using Constants = IxriNor.Helpers.Constants;
 using IxriNor.Models;
 
 namespace IxriNor.Views

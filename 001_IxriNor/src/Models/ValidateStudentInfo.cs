@@ -1,0 +1,9 @@
+namespace IxriNor.Models
+{
+    /// <summary>
+    /// Reply of the student-information check.
+    /// </summary>
+    public class ValidateStudentInfo
+    {
+    }
+}
