@@ -85,12 +85,11 @@ namespace IxriNor.Views.ChildRegister
             TextSSNo.Text = Response.Register.SSNo;
             TextDrivingLicenseNo.Text = Response.Register.DrivingLicenceNo;
 
-            // The guard checks CountryOfIssuance but the lookup matches on Register.Country.
             // SingleOrDefault throws if more than one entry matches, and a missing entry leaves
             // country null before CountryName is read.
             if (!string.IsNullOrEmpty(Response.Register.CountryOfIssuance))
             {
-                var country = Response.Country.Where(x => x.CountryId.Equals(Response.Register.Country)).SingleOrDefault();
+                var country = Response.Country.Where(x => x.CountryId.Equals(Response.Register.CountryOfIssuance)).SingleOrDefault();
                 PickerCountryOfIssuance.SelectedItem = country.CountryName;
             }
 
@@ -98,7 +97,7 @@ namespace IxriNor.Views.ChildRegister
             // matched name.
             if (!string.IsNullOrEmpty(Response.Register.StateOfIssuance))
             {
-                var country = Response.State.Where(x => x.StateId.Equals(Response.Register.State)).SingleOrDefault();
+                var country = Response.State.Where(x => x.StateId.Equals(Response.Register.StateOfIssuance)).SingleOrDefault();
                 PickerStateOfIssuance.SelectedItem = country.StateName;
             }
 
