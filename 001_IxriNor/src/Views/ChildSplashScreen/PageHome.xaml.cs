@@ -36,6 +36,7 @@ namespace IxriNor.Views.ChildSplashScreen
             LabelChangeConsent.Text = IxriNor.Models.LocalResource.Messages.TextMenuChangeConsent;
             LabelContactUs.Text = IxriNor.Models.LocalResource.Messages.TextMenuContactUs;
             LabelFaq.Text = IxriNor.Models.LocalResource.Messages.TextMenuFaq;
+            LabelLawEnforcement.Text = IxriNor.Models.LocalResource.Messages.TextMenuLawEnforcement;
             LabelAppTagLine.Text = IxriNor.Models.LocalResource.Messages.TextAppTagLine.ToUpper();
             LabelRegisterNote.Text = IxriNor.Models.LocalResource.Messages.TextRegisterNote;
             LabelPoweredBy.Text = IxriNor.Models.LocalResource.Messages.TextPoweredBy.ToUpper();
@@ -48,6 +49,7 @@ namespace IxriNor.Views.ChildSplashScreen
             LabelChangeConsent.TextColor = Color.White;
             LabelContactUs.TextColor = Color.White;
             LabelFaq.TextColor = Color.White;
+            LabelLawEnforcement.TextColor = Color.White;
             // These recognizers are added on every OnAppearing, so each reappearance of the same
             // page instance adds another recognizer and handler per stack; one tap then runs the
             // handler once per appearance.
@@ -66,6 +68,9 @@ namespace IxriNor.Views.ChildSplashScreen
             var TapStackFaq = new TapGestureRecognizer();
             StackFaq.GestureRecognizers.Add(TapStackFaq);
             TapStackFaq.Tapped += TapStackFaq_Tapped;
+            var TapStackLawEnforcement = new TapGestureRecognizer();
+            StackLawEnforcement.GestureRecognizers.Add(TapStackLawEnforcement);
+            TapStackLawEnforcement.Tapped += TapStackLawEnforcement_Tapped;
             var TapStackLogout = new TapGestureRecognizer();
             StackLogout.GestureRecognizers.Add(TapStackLogout);
             TapStackLogout.Tapped += TapStackLagout_Tapped;
@@ -90,6 +95,10 @@ namespace IxriNor.Views.ChildSplashScreen
         private void TapStackFaq_Tapped(object sender, EventArgs e)
         {
             Application.Current.MainPage = new PageFaq();
+        }
+        private void TapStackLawEnforcement_Tapped(object sender, EventArgs e)
+        {
+            Application.Current.MainPage = new PageLawEnforcement();
         }
         private void TapContactUs_Tapped(object sender, EventArgs e)
         {
