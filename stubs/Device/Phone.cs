@@ -2,7 +2,6 @@
 // services, starts the backend stand-in unless IXRINOR_API_URL names a backend, creates the app,
 // shows its pages as text and carries out the user's commands on them.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

@@ -1,7 +1,6 @@
 // The phone stand-in's start: reads the user's commands, one a line, until quit or the end of the
 // input, and prints the screen after each. An exception the app leaves unhandled ends it with 1.
 using System;
-using IxriNor.Handset;
 
 namespace IxriNor.Handset
 {
