@@ -119,6 +119,29 @@ namespace IxriNor.Tests
         }
 
         [Fact]
+        public void ReturningUserChangesPasswordAfterARestart()
+        {
+            using (var session = new Session())
+            {
+                var password = session.Register("bea@mail.example", "Bea Ray");
+                session.LogIn("bea@mail.example", password);
+                session.Restart();
+
+                session.Do("tap ButtonTemp", "tap TextForgotPassword");
+                Assert.Contains("TextUsername [entry] : bea@mail.example", session.Screen);
+                session.Do("type TextOldPassword wrong", "type TextNewPassword Better2@", "type TextConfirmPassword Better2@", "tap TextSumbit");
+                Assert.Equal("The current password is wrong.", session.Phone.Toasts[^1]);
+                Assert.Equal("PagePassword", session.PageName);
+
+                session.Do("type TextOldPassword " + password, "tap TextSumbit");
+                Assert.Equal("Password successfully updated.", session.Phone.Toasts[^1]);
+                Assert.Equal("PageHome", session.PageName);
+                session.Do("tap StackLogout");
+                session.LogIn("bea@mail.example", "Better2@");
+            }
+        }
+
+        [Fact]
         public void RefusedTokenEndsTheSessionAndOpensLogin()
         {
             using (var session = new Session())

@@ -15,6 +15,9 @@ namespace IxriNor.Views.ChildPassword
 {
     public partial class ViewChangePassord : ContentView
     {
+        // Read before SetOnLoadData clears the flag: a returning user's session is in Response.Login.
+        bool FirstLogin = Globals.IsFirstLogin;
+
         public ViewChangePassord()
         {
             InitializeComponent();
@@ -31,7 +34,7 @@ namespace IxriNor.Views.ChildPassword
                 StackOldPassword.IsVisible = false;
                 TextOldPassword.Text = Response.FirstLoginData.Password;
             }
-            TextUsername.Text = Response.FirstLoginData.Username;
+            TextUsername.Text = FirstLogin ? Response.FirstLoginData.Username : Response.Login.UserName;
             TextOldPassword.PlaceholderColor = Color.FromHex(Colors.DarkBlue);
             TextNewPassword.PlaceholderColor = Color.FromHex(Colors.DarkBlue);
             TextConfirmPassword.PlaceholderColor = Color.FromHex(Colors.DarkBlue);
@@ -80,7 +83,7 @@ namespace IxriNor.Views.ChildPassword
                 PagePassword.SetLoadingVisibility(true);
                 ChangePassword change = new ChangePassword
                 {
-                    Token = Response.FirstLoginData.Token,
+                    Token = FirstLogin ? Response.FirstLoginData.Token : Response.Login.Token,
                     NewPassword = TextNewPassword.Text.ToString().Trim(),
                     OldPassword = TextOldPassword.Text.ToString().Trim()
                 };
