@@ -14,7 +14,9 @@ namespace IxriNor.Tests
                 session.Do("swipe", "tap StackRegister");
                 session.FillPersonalStep("ann@mail.example");
                 Assert.Contains("TextSSNo [entry]", session.Screen);
-                session.FillStudentStep();
+                // A university of the first state chosen is dropped when the state changes.
+                session.Do("type TextSSNo 123456789", "pick PickerCountryOfIssuance USA", "pick PickerUniversityState Nevada",
+                    "pick PickerUniversity Desert College", "pick PickerUniversityState California", "tap TextSumbit");
                 Assert.Equal("EulaScreen", session.PageName);
 
                 session.Do("tap LabelAccept");
@@ -22,6 +24,7 @@ namespace IxriNor.Tests
                 session.Do("tap LabelTandC", "tap LabelAccept");
                 Assert.Equal("PagePassword", session.PageName);
                 Assert.DoesNotContain("TextOldPassword", session.Screen);
+                Assert.Contains("\"UniversityId\":\"\"", File.ReadAllText(Path.Combine(session.Data, "server.json")));
 
                 session.Do("type TextNewPassword Secret1!", "type TextConfirmPassword Secret1!", "tap TextSumbit");
                 Assert.Equal("PageHome", session.PageName);
@@ -106,7 +109,10 @@ namespace IxriNor.Tests
             using (var session = new Session())
             {
                 session.Register("ann@mail.example", "Ann Lee");
-                session.Do("tap ButtonTemp", "tap TextForgotPassword", "type TextEmailAddress nobody@mail.example", "tap TextSumbit");
+                session.Do("tap ButtonTemp", "tap TextForgotPassword");
+                session.AppearAgain();
+                Assert.Single(session.Phone.Screen(), line => line.StartsWith("TextEmailAddress "));
+                session.Do("type TextEmailAddress nobody@mail.example", "tap TextSumbit");
                 Assert.Equal("No user is registered with this e-mail address.", session.Phone.Toasts[^1]);
                 Assert.Equal("PagePassword", session.PageName);
 
@@ -115,6 +121,26 @@ namespace IxriNor.Tests
                 Assert.Equal("PageLogin", session.PageName);
                 session.Do("type TextEmailId ann@mail.example", "type TextPassword " + session.MailedPassword("ann@mail.example"), "tap TextLogin");
                 Assert.Equal("PageHome", session.PageName);
+            }
+        }
+
+        [Fact]
+        public void ResetWaitsForTheServerWithThePhoneFreeAndSurvivesAnUnreachableOne()
+        {
+            var backend = new WaitingBackend();
+            using (var session = new Session(api: backend.Url))
+            {
+                backend.Loop = session.Phone.Loop;
+                session.Do("tap ButtonTemp", "tap TextForgotPassword", "type TextEmailAddress ann@mail.example", "tap TextSumbit");
+                Assert.True(backend.LoopWasFree);
+                Assert.Equal("PageLogin", session.PageName);
+            }
+            backend.Dispose();
+            using (var session = new Session(api: backend.Url))
+            {
+                session.Do("tap ButtonTemp", "tap TextForgotPassword", "type TextEmailAddress ann@mail.example", "tap TextSumbit");
+                Assert.Equal("PagePassword", session.PageName);
+                Assert.Empty(session.Phone.Toasts);
             }
         }
 

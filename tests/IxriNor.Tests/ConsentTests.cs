@@ -16,7 +16,7 @@ namespace IxriNor.Tests
         [Fact]
         public void WeConsentWithSelfAndTwoPartnersEndsOnTheSuccessPage()
         {
-            using (var session = new Session())
+            using (var session = new Session(decimalComma: true))
             {
                 var password = session.Register("ann@mail.example", "Ann Lee");
                 var bo = session.Register("bo@mail.example", "Bo Chen");
@@ -54,6 +54,14 @@ namespace IxriNor.Tests
                 var shown = session.Phone.Screen().Single(line => line.StartsWith("imgAds "));
                 session.Do("tap imgAds");
                 Assert.Equal(shown.Replace("imgAds https://ads.example/images/", "https://ads.example/").Replace(".png", ""), session.Phone.Links.Single());
+
+                session.Do("back");
+                Assert.Equal("PageHome", session.PageName);
+                Assert.False(session.Phone.Closed);
+                session.Do("tap StackWeConsent", "tap ImageBoy1", "answer Yes");
+                AddPartner(session, "ImageGal2", "bo@mail.example", bo);
+                session.Do("tap TextNext", "tap imgAds");
+                Assert.Equal("https://ads.example/safe-ride", session.Phone.Links[^1]);
             }
         }
 
@@ -118,8 +126,10 @@ namespace IxriNor.Tests
                 session.Do("select ListConsent 1");
                 Assert.Equal("PageViewConsent", session.PageName);
                 Assert.Contains("ImageSelected2 boy_2.png", session.Screen);
+                session.AppearAgain();
+                var toasts = session.Phone.Toasts.Count;
                 session.Do("tap TextNext", "type TextComment changed my mind", "tap LabelOk");
-                Assert.Equal("Consent removed successfully.", session.Phone.Toasts[^1]);
+                Assert.Equal(new[] { "Consent removed successfully." }, session.Phone.Toasts.Skip(toasts));
                 Assert.Equal("PageConsent", session.PageName);
                 Assert.Contains("  0: 01 Dec 2026, Tue 08:15 PM | In this consent: Ann Lee, Bo Chen", session.Screen);
                 Assert.DoesNotContain("Cy Diaz", session.Screen);

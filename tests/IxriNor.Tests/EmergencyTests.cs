@@ -25,7 +25,7 @@ namespace IxriNor.Tests
         [Fact]
         public void YesSendsTheAlertWhenLoggedInAndOpensLoginWhenNot()
         {
-            using (var session = new Session())
+            using (var session = new Session(decimalComma: true))
             {
                 session.Do("tap ImageEmergencyButton", "tap ButtonYes");
                 Assert.Equal("PageLogin", session.PageName);

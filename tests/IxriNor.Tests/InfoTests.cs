@@ -61,6 +61,9 @@ namespace IxriNor.Tests
             {
                 session.Do("swipe", "tap StackLawEnforcement");
                 Assert.Equal("PageLawEnforcement", session.PageName);
+                session.Do("tap StackSearch");
+                Assert.Contains("desk@pdx-police.example", session.Screen);
+                Assert.Contains("desk@sac-pd.example", session.Screen);
                 session.Do("type TextSearchbox oregon", "tap StackSearch");
                 Assert.Contains("  0: desk@pdx-police.example | 555-010-3001", session.Screen);
                 Assert.DoesNotContain("  1: ", session.Screen);

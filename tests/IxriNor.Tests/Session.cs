@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -26,10 +27,17 @@ namespace IxriNor.Tests
         readonly StringWriter serverLog = new StringWriter();
         public string Data { get; } = Directory.CreateTempSubdirectory("ixrinor-").FullName;
         public Phone Phone { get; private set; }
+        readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
-        public Session(bool location = true)
+        /// <summary>
+        /// api: a backend of the test's own instead of the stand-in; decimalComma: the phone's
+        /// language writes 1,5 for 1.5.
+        /// </summary>
+        public Session(bool location = true, string api = null, bool decimalComma = false)
         {
-            Environment.SetEnvironmentVariable("IXRINOR_API_URL", null);
+            if (decimalComma)
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Environment.SetEnvironmentVariable("IXRINOR_API_URL", api);
             Environment.SetEnvironmentVariable("IXRINOR_LOCATION", Home);
             Environment.SetEnvironmentVariable("IXRINOR_GPS", location ? null : "off");
             Start();
@@ -56,6 +64,7 @@ namespace IxriNor.Tests
 
         public void Dispose()
         {
+            CultureInfo.CurrentCulture = culture;
             Phone.Dispose();
             Directory.Delete(Data, true);
         }
@@ -69,6 +78,17 @@ namespace IxriNor.Tests
         {
             foreach (var command in commands)
                 Phone.Command(command);
+        }
+
+        /// <summary>
+        /// The page on screen appears again on the same instance, as when the phone brings the app
+        /// back to the front.
+        /// </summary>
+        public void AppearAgain()
+        {
+            var page = Phone.App.MainPage;
+            Phone.Loop.Run(() => { page.SendDisappearing(); page.SendAppearing(); });
+            Phone.Loop.RunUntilIdle(() => Phone.Alert != null, TimeSpan.FromSeconds(30));
         }
 
         /// <summary>

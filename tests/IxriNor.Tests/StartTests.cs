@@ -35,6 +35,7 @@ namespace IxriNor.Tests
         {
             using (var session = new Session())
             {
+                session.AppearAgain();
                 session.Do("swipe");
                 Assert.Equal("PageHome", session.PageName);
                 Assert.Single(((CarouselPage)session.Phone.App.MainPage).Children);

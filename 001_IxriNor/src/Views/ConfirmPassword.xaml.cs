@@ -119,7 +119,7 @@ namespace IxriNor.Views
                 TextComment.Unfocus();
                 await Task.Delay(TimeSpan.FromSeconds(1));
                 RegisterHelpers Register = new RegisterHelpers();
-                bool result = Register.PostemailDetails(TextEmailid.Text.Trim(),TextSocialsecuritynumber.Text.Trim(), TextStudentid.Text.Trim(), TextComment.Text.Trim(), MailSub.Text.Trim()).Result;
+                bool result = await Register.PostemailDetails(TextEmailid.Text.Trim(),TextSocialsecuritynumber.Text.Trim(), TextStudentid.Text.Trim(), TextComment.Text.Trim(), MailSub.Text.Trim());
                
                
                 // When the post returns false, the popup stays open with everything the user

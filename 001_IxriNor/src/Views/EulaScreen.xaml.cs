@@ -48,6 +48,9 @@ namespace IxriNor.Views
             LabelAccept.TextColor = Color.White;
 
 
+            // The recognizers are added on the first appearance only.
+            if (StackAccept.GestureRecognizers.Count > 0)
+                return;
             #region Add Tap Gesture to Accept
             // The whole StackAccept area is tappable, not only the label inside it.
             var accepttap = new TapGestureRecognizer();
@@ -105,7 +108,7 @@ namespace IxriNor.Views
                 // This posts the data collected on the earlier registration screens. The result
                 // decides whether the user moves on to password setup or goes back to the personal
                 // details step.
-                if (RegisterHelpers.PostRegisterAsync(Response.Register).Result)
+                if (await RegisterHelpers.PostRegisterAsync(Response.Register))
                 {
                     // After a successful registration the user is treated as logged in and on a
                     // first login. Later screens read these flags.

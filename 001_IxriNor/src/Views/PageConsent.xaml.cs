@@ -28,6 +28,7 @@ namespace IxriNor.Views
 			#region Control Declaration
 			LabelConsent.Text = Messages.TextConsentList.ToUpper();
 			GridHeader.BackgroundColor = Color.FromHex(Colors.DarkBlue);
+			StackBack.GestureRecognizers.Clear();
 			var TapStackBackTapped = new TapGestureRecognizer();
 			StackBack.GestureRecognizers.Add(TapStackBackTapped);
 			TapStackBackTapped.Tapped += TapStackBack_Tapped;
@@ -48,6 +49,7 @@ namespace IxriNor.Views
 
 				// The list is bound only after the awaited fetch completes.
 				ListConsent.ItemsSource = Response.AcceptedConsent;
+				ListConsent.ItemSelected -= ListConsent_ItemSelected;
 				ListConsent.ItemSelected += ListConsent_ItemSelected;
 				ListConsent.IsRefreshing = false;
 			}

@@ -10,9 +10,9 @@ namespace IxriNor.Views
 	{
 		int count = 2;
 		/// <summary>
-		/// Static, so the rotation position is shared by every instance of this page.
+		/// The rotation position of this page's ads.
 		/// </summary>
-		public static int imageCount = 0;
+		public int imageCount = 0;
 		public string[] ImageArray = new string[] { };
 		public string[] AdURL = new string[] { };
 
@@ -31,9 +31,9 @@ namespace IxriNor.Views
 				imageCount = imageCount + 1;
 			}
 
-			// adDuration is multiplied by 1000, e.g. 5 becomes 5000. The callback is marshalled to
-			// the main thread because imgAds is a UI control.
-			new TimerClass(obj => Device.BeginInvokeOnMainThread(() => DoStuff()), null, 0, adDuration * 1000);
+			// adDuration is multiplied by 1000, e.g. 5 becomes 5000, and the first image stays that
+			// long too. The callback is marshalled to the main thread because imgAds is a UI control.
+			new TimerClass(obj => Device.BeginInvokeOnMainThread(() => DoStuff()), null, adDuration * 1000, adDuration * 1000);
 		}
 
 		protected override void OnAppearing()
@@ -43,6 +43,9 @@ namespace IxriNor.Views
 			LabelHeader.Text = Messages.TextThankYouHeader;
 			LabelFooter.Text = Messages.TextThankYouFooter;
 
+			// The recognizers are added on the first appearance only.
+			if (StackBack.GestureRecognizers.Count > 0)
+				return;
 			var TapStackBackTapped = new TapGestureRecognizer();
 			StackBack.GestureRecognizers.Add(TapStackBackTapped);
 			TapStackBackTapped.Tapped += TapStackBack_Tapped;
@@ -56,7 +59,7 @@ namespace IxriNor.Views
 		protected override bool OnBackButtonPressed()
 		{
 			Application.Current.MainPage = new PageHome();
-			return base.OnBackButtonPressed();
+			return true;
 		}
 		private void TapStackBack_Tapped(object sender, EventArgs e)
 		{

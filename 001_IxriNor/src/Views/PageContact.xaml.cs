@@ -19,6 +19,9 @@ namespace IxriNor.Views
 			#region Control Declaration
 			GridHeader.BackgroundColor = Color.FromHex(Colors.DarkBlue);
 			LabelContactUs.Text = Messages.TextMenuContactUs.ToUpper();
+			// The recognizers are added, and the texts set, on the first appearance only.
+			if (StackBack.GestureRecognizers.Count > 0)
+				return;
 			var tapStackBackTapped = new TapGestureRecognizer();
 			StackBack.GestureRecognizers.Add(tapStackBackTapped);
 			tapStackBackTapped.Tapped += TapStackBack_Tapped;

@@ -21,6 +21,9 @@ namespace IxriNor.Views
 			GridHeader.BackgroundColor = Color.FromHex(Colors.DarkBlue);
 			TextTerms.Text = Messages.TextTermsAndCondition;
 			TextTerms.TextColor = Color.White;
+			// Recognizers of an earlier appearance are removed, so a tap runs its handler once.
+			StackBack.GestureRecognizers.Clear();
+			StackTerms.GestureRecognizers.Clear();
 			var tapBackKeyTapped = new TapGestureRecognizer();
 			StackBack.GestureRecognizers.Add(tapBackKeyTapped);
 			tapBackKeyTapped.Tapped += TapBackKey_Tapped;

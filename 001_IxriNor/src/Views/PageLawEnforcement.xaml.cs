@@ -17,9 +17,8 @@ namespace IxriNor.Views
         }
 
         /// <summary>
-        /// Subscriptions are added on every appearance, so returning to this page attaches another
-        /// tap and selection handler each time and a single tap then runs the handler more than
-        /// once.
+        /// Subscriptions of an earlier appearance are removed before they are added again, so a
+        /// single tap runs its handler once.
         /// </summary>
         protected async override void OnAppearing()
         {
@@ -27,6 +26,8 @@ namespace IxriNor.Views
             GridHeader.BackgroundColor = Color.FromHex(Colors.DarkBlue);
             LabelEnforcementNote.Text = Messages.TextEnforcementNote;
             LabelLawEnforcement.Text = Messages.TextMenuLawEnforcement.ToUpper();
+            StackSearch.GestureRecognizers.Clear();
+            StackBack.GestureRecognizers.Clear();
             var gesture = new TapGestureRecognizer();
             StackSearch.GestureRecognizers.Add(gesture);
             gesture.Tapped += TapStackSearch_Tapped;
@@ -39,9 +40,7 @@ namespace IxriNor.Views
             if (Globals.IsUserLoggedIn)
             {
                 ListEnforcement.IsRefreshing = true;
-                // Blocks the UI thread on the task's Result, so the page stays frozen until the
-                // list arrives.
-                var response = new EnforcementHelpers().ListEnforcement().Result;
+                var response = await new EnforcementHelpers().ListEnforcement();
                 // A null response leaves the previous items in place.
                 if (response != null)
                 {
@@ -54,6 +53,7 @@ namespace IxriNor.Views
                 // Signed-out users get no initial list and are steered to the search box instead.
                 TextSearchbox.Focus();
             }
+            ListEnforcement.ItemSelected -= ListEnforcement_ItemSelected;
             ListEnforcement.ItemSelected += ListEnforcement_ItemSelected;
         }
 
@@ -104,8 +104,8 @@ namespace IxriNor.Views
             TextSearchbox.Unfocus();
             await Task.Delay(TimeSpan.FromMilliseconds(100));
             ListEnforcement.IsRefreshing = true;
-            // Text is null until the user types, so Trim would throw on an empty search box.
-            var response = new EnforcementHelpers().SearchEnforcement(TextSearchbox.Text.Trim()).Result;
+            // Text is null until the user types, so an untouched search box searches for "".
+            var response = await new EnforcementHelpers().SearchEnforcement((TextSearchbox.Text ?? "").Trim());
             if (response != null)
             {
                 ListEnforcement.ItemsSource = response;

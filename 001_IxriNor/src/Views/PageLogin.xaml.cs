@@ -25,8 +25,8 @@ namespace IxriNor.Views
         }
 
         /// <summary>
-        /// Handlers are added each time the page appears, so repeat visits stack duplicate login
-        /// and forgot-password handlers.
+        /// Handlers are added on the first appearance only, so repeat visits keep one login and
+        /// one forgot-password handler.
         /// </summary>
         protected override void OnAppearing()
         {
@@ -37,6 +37,8 @@ namespace IxriNor.Views
             TextEmailId.PlaceholderColor = Color.FromHex(Colors.DarkBlue);
             TextPassword.PlaceholderColor = Color.FromHex(Colors.DarkBlue);
             TextLogin.TextColor = Color.White;
+            if (StackLogin.GestureRecognizers.Count > 0)
+                return;
             var gesture = new TapGestureRecognizer();
             StackLogin.GestureRecognizers.Add(gesture);
             gesture.Tapped += TapFrameLogin_Tapped;

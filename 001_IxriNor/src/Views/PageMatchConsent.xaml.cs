@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 
 using Xamarin.Forms;
@@ -63,7 +64,9 @@ namespace IxriNor.Views
 			TextNext.Text = Messages.TextNext.ToUpper();
 			LabelConsent.Text = Messages.TextConsent.ToUpper();
 
-		
+			// The recognizers are added on the first appearance only.
+			if (StackBack.GestureRecognizers.Count > 0)
+				return;
 			TapGestureRecognizer gestureCloseMyPopup = new TapGestureRecognizer();
 			StackBack.GestureRecognizers.Add(gestureCloseMyPopup);
 			gestureCloseMyPopup.Tapped += TapBackButton_Tapped;
@@ -116,7 +119,7 @@ namespace IxriNor.Views
 
 		private async void TapConfirmOkay_Tapped(object sender, EventArgs e)
 		{
-			if (string.IsNullOrEmpty(TextUsername.Text))
+			if (string.IsNullOrWhiteSpace(TextUsername.Text))
 			{
 				TextUsername.Focus();
 			}
@@ -130,9 +133,10 @@ namespace IxriNor.Views
 				TextPassword.Unfocus();
 				await Task.Delay(TimeSpan.FromMilliseconds(500));
 
-				// Rejects a login that already holds a slot. Empty slots hold "", and the text was
-				// checked above to be non-empty, so an empty slot never matches.
-				if (User1.Equals(TextUsername.Text) || User2.Equals(TextUsername.Text) || User3.Equals(TextUsername.Text) || User4.Equals(TextUsername.Text))
+				// Rejects a login that already holds a slot, compared as it is stored, trimmed. Empty
+				// slots hold "", and the text was checked above to be non-blank, so an empty slot
+				// never matches.
+				if (User1.Equals(TextUsername.Text.Trim()) || User2.Equals(TextUsername.Text.Trim()) || User3.Equals(TextUsername.Text.Trim()) || User4.Equals(TextUsername.Text.Trim()))
 				{
 					DependencyService.Get<ToastMessage>().ShowToastMessage(string.Format(@"{0} is already added.", TextUsername.Text));
 
@@ -143,7 +147,7 @@ namespace IxriNor.Views
 					ConsentHelpers ConsentHelpers = new ConsentHelpers();
 					// The profile lookup must succeed for the entered login and password before
 					// the partner is added to a slot.
-					if (ConsentHelpers.PostRetrieveProfile(new LoginLayer { Username = TextUsername.Text.Trim(), Password = TextPassword.Text.Trim() }).Result)
+					if (await ConsentHelpers.PostRetrieveProfile(new LoginLayer { Username = TextUsername.Text.Trim(), Password = TextPassword.Text.Trim() }))
 					{
 						// The partner takes the first empty slot, in order 1 to 4. SetImageOnBed
 						// blocks a fifth pick, so at most four slots are ever filled.
@@ -376,8 +380,8 @@ namespace IxriNor.Views
 					UserId3Comment = User3Comment,
 					UserId4Comment = User4Comment,
 					CreatedBy = Response.Login.UserName,
-					Latitude = Globals.location.Latitude.ToString(),
-					Longitude = Globals.location.Longitude.ToString(),
+					Latitude = Globals.location.Latitude.ToString(CultureInfo.InvariantCulture),
+					Longitude = Globals.location.Longitude.ToString(CultureInfo.InvariantCulture),
 					Address = "NA",
 					CreatedDate = DateTime.Now.ToString("MM-dd-yyyy HH:mm:ss"),
 					ModifiedDate = DateTime.Now.ToString("MM-dd-yyyy HH:mm:ss")
@@ -386,7 +390,7 @@ namespace IxriNor.Views
 				await Task.Delay(TimeSpan.FromSeconds(1));
 
 				ConsentHelpers ConsentHelpers = new ConsentHelpers();
-				if (ConsentHelpers.PostAcceptInvitation(request).Result)
+				if (await ConsentHelpers.PostAcceptInvitation(request))
 				{
 					int Index = 0;
 					int Duration = 4;

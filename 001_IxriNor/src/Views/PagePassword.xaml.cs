@@ -22,10 +22,11 @@ namespace IxriNor.Views
 
         protected override void OnAppearing()
         {
+            // OnAppearing runs on every appearance; the child view is added on the first one only.
+            if (StackPasswordChild.Children.Count > 0)
+                return;
             if (Globals.IsUserLoggedIn)
             {
-                // OnAppearing runs on every appearance, and each run adds another child view
-                // without removing the earlier one.
                 StackPasswordChild.Children.Add(new ViewChangePassord());
             }
             else

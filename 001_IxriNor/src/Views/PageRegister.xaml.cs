@@ -31,8 +31,10 @@ namespace IxriNor.Views
             LabelStudentInfo.Text = Messages.TextMenuStudentInfo.ToUpper();
             LabelRegisterNote.Text = Messages.TextRegistrationNote;
 
-            // Each appearance adds a fresh recognizer and handler, so after several appearances
-            // one tap raises the handler several times.
+            // The recognizers are added on the first appearance only, so one tap raises its
+            // handler once.
+            if (LabelPersonalInfo.GestureRecognizers.Count > 0)
+                return;
             TapGestureRecognizer tapPersonalInfo = new TapGestureRecognizer();
             LabelPersonalInfo.GestureRecognizers.Add(tapPersonalInfo);
             tapPersonalInfo.Tapped += TapPersonalInfo_Tapped;

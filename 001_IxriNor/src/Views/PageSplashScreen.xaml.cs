@@ -19,11 +19,12 @@ namespace IxriNor.Views
         }
 
         /// <summary>
-        /// The handler is attached on every appearance, so repeated appearances make each page
-        /// change run the checks more than once.
+        /// The handler is attached on every appearance, once: an earlier attachment is removed
+        /// first.
         /// </summary>
         protected async override void OnAppearing()
         {
+            this.CurrentPageChanged -= PageSplashScreen_CurrentPageChanged;
             this.CurrentPageChanged += PageSplashScreen_CurrentPageChanged;
         }
 

@@ -15,7 +15,7 @@ namespace IxriNor.Views
         }
 
         /// <summary>
-        /// Runs on each appearance, so the tap handler is added again and the list is rebuilt each
+        /// Runs on each appearance, so the tap handler is replaced and the list is rebuilt each
         /// time.
         /// </summary>
         protected override void OnAppearing()
@@ -25,6 +25,7 @@ namespace IxriNor.Views
 
             // Tapping StackBack and the hardware back button both lead to BackKeyEvent, which
             // keeps the two exits identical.
+            StackBack.GestureRecognizers.Clear();
             TapGestureRecognizer tapBackKey = new TapGestureRecognizer();
             StackBack.GestureRecognizers.Add(tapBackKey);
             tapBackKey.Tapped += TapBackKey_Tapped;

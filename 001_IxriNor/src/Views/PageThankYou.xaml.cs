@@ -21,8 +21,9 @@ namespace IxriNor.Views
             GridHeader.BackgroundColor = Color.FromHex(Colors.DarkBlue);
             LabelThankYou.Text = Messages.TextThankYou.ToUpper();
 
-            // A new recognizer is added on every appearance, so one tap may invoke the handler
-            // once per earlier appearance.
+            // The recognizer of an earlier appearance is removed, so one tap invokes the handler
+            // once.
+            StackBack.GestureRecognizers.Clear();
             TapGestureRecognizer tapBack = new TapGestureRecognizer();
             StackBack.GestureRecognizers.Add(tapBack);
             tapBack.Tapped += TapBackButton_Tapped;

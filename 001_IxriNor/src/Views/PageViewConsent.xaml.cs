@@ -48,8 +48,10 @@ namespace IxriNor.Views
             SetImageVisibility(selected.UserId3Image);
             SetImageVisibility(selected.UserId4Image);
 
-            // OnAppearing runs on every appearance, and each run adds another recognizer to the
-            // same views, so a tap can raise its handler more than once.
+            // OnAppearing runs on every appearance, so the recognizers are added on the first one
+            // only and a tap raises its handler once.
+            if (StackBack.GestureRecognizers.Count > 0)
+                return;
             var TapStackBack = new TapGestureRecognizer();
             StackBack.GestureRecognizers.Add(TapStackBack);
             TapStackBack.Tapped += TapStackBack_Tapped;

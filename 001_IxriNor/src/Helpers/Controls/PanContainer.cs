@@ -22,13 +22,13 @@ namespace IxriNor.Helpers.Controls
             {
                 case GestureStatus.Running:
                     // TotalX and TotalY are measured from where the gesture began, so each new pan
-                    // starts again from the zero offset.
-                    Content.TranslationX = e.TotalX;
-                    Content.TranslationY = e.TotalY;
+                    // starts from the offset the last one left.
+                    Content.TranslationX = x + e.TotalX;
+                    Content.TranslationY = y + e.TotalY;
                     break;
 
                 case GestureStatus.Completed:
-                    // The final offset is saved but not used as a start point for the next pan.
+                    // The final offset is the start point for the next pan.
                     x = Content.TranslationX;
                     y = Content.TranslationY;
                     break;

@@ -22,7 +22,10 @@ namespace IxriNor.Helpers.Database
             var client = new HttpClient();
             client.BaseAddress = new Uri(Globals.ApiBaseUrl);
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-            var response = client.PostAsync(EndPoint, formContent).Result;
+            HttpResponseMessage response;
+            // A network error yields null, the failure value, like a refused request.
+            try { response = await client.PostAsync(EndPoint, formContent); }
+            catch (Exception) { return null; }
             if (response.StatusCode == global::System.Net.HttpStatusCode.OK)
             {
                 var server_response = await response.Content.ReadAsStringAsync();
@@ -53,7 +56,7 @@ namespace IxriNor.Helpers.Database
                     return null;
                 }
                 // Other failures show the server's response body as a toast.
-                DependencyService.Get<ToastMessage>().ShowToastMessage(response.Content.ReadAsStringAsync().Result);
+                DependencyService.Get<ToastMessage>().ShowToastMessage(await response.Content.ReadAsStringAsync());
             }
 
                 return null;
@@ -67,7 +70,9 @@ namespace IxriNor.Helpers.Database
         {
             var client = new HttpClient { BaseAddress = new Uri(Globals.ApiBaseUrl) };
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-            var response = client.PostAsync(EndPoint, formContent).Result;
+            HttpResponseMessage response;
+            try { response = await client.PostAsync(EndPoint, formContent); }
+            catch (Exception) { return null; }
             if (response.StatusCode == global::System.Net.HttpStatusCode.OK)
             {
                 var server_response = await response.Content.ReadAsStringAsync();
@@ -86,8 +91,7 @@ namespace IxriNor.Helpers.Database
             var client = new HttpClient();
             client.BaseAddress = new Uri(Globals.ApiBaseUrl);
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-            // Network errors are caught here and turn into null; the two post methods have no such
-            // catch, so their exceptions reach the caller.
+            // Network errors are caught here and turn into null, as in the two post methods.
             try
             {
                 var response = client.GetAsync(EndPoint).Result;

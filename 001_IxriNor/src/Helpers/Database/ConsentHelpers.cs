@@ -95,9 +95,8 @@ namespace IxriNor.Helpers.Database
         /// </summary>
         public async Task<bool> GetAcceptedConsent()
         {
-            // isSuccess starts as true, so this method returns true even when the request yields
-            // no response.
-            bool isSuccess = true;
+            // isSuccess stays false when the request yields no response.
+            bool isSuccess = false;
 
             // The login token goes in the query string, so Response.Login must already hold a
             // token from DoLoginAsync.

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using IxriNor.Helpers.Constants;
 using IxriNor.Models;
@@ -21,7 +22,7 @@ namespace IxriNor.Helpers.Database
         /// </summary>
         public async Task<List<EnforcementLayer>> SearchEnforcement(string Keyword)
         {
-            var response = await Connection.GetConnection(string.Format(ApiEndPoint.EnforcementSearch, Keyword));
+            var response = await Connection.GetConnection(string.Format(ApiEndPoint.EnforcementSearch, Uri.EscapeDataString(Keyword)));
 
             if (response != null)
             {
@@ -42,8 +43,8 @@ namespace IxriNor.Helpers.Database
 
             var keyValuePairs = new FormUrlEncodedContent(new[]
                                  {
-                                    new KeyValuePair<string, string>("Latitude" , Globals.location.Latitude.ToString()),
-                                    new KeyValuePair<string, string>("Longitude", Globals.location.Longitude.ToString()),
+                                    new KeyValuePair<string, string>("Latitude" , Globals.location.Latitude.ToString(CultureInfo.InvariantCulture)),
+                                    new KeyValuePair<string, string>("Longitude", Globals.location.Longitude.ToString(CultureInfo.InvariantCulture)),
                                     new KeyValuePair<string, string>("Token" , Response.Login.Token)
                                  });
 

@@ -10,7 +10,7 @@ namespace IxriNor.Helpers.Dependency
         public static readonly BindableProperty UriProperty = BindableProperty.Create(
             propertyName: "Uri",
             returnType: typeof(string),
-            declaringType: typeof(WebView),
+            declaringType: typeof(GifPlayer),
             defaultValue: default(string));
 
         public string Uri

@@ -19,16 +19,16 @@ namespace IxriNor.Views.ChildConsent
         }
 
         /// <summary>
-        /// Translation follows the running totals from where the drag started, so each new pan
-        /// begins from zero offset and the content jumps back.
+        /// Translation follows the running totals from where the drag started, added to the
+        /// offset where the last drag left the content.
         /// </summary>
         void OnPanUpdated(object sender, PanUpdatedEventArgs e)
         {
             switch (e.StatusType)
             {
                 case GestureStatus.Running:
-                    Content.TranslationX = e.TotalX;
-                    Content.TranslationY = e.TotalY;
+                    Content.TranslationX = x + e.TotalX;
+                    Content.TranslationY = y + e.TotalY;
                     break;
 
                 // x and y keep the last resting offset after a drag completes.

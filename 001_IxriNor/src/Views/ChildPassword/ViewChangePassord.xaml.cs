@@ -78,8 +78,7 @@ namespace IxriNor.Views.ChildPassword
             }
             else
             {
-                // The loading indicator is cleared at the end only. An exception from the blocking
-                // call below leaves it showing.
+                // The loading indicator is cleared at the end only.
                 PagePassword.SetLoadingVisibility(true);
                 ChangePassword change = new ChangePassword
                 {
@@ -88,9 +87,9 @@ namespace IxriNor.Views.ChildPassword
                     OldPassword = TextOldPassword.Text.ToString().Trim()
                 };
                 PasswordHelpers Password = new PasswordHelpers();
-                // This blocks on the async change with .Result. A null result means failure: no
-                // message is shown and the user stays on this screen.
-                var PasswordResult = Password.DoChangePasswordAsync(change).Result;
+                // A null result means failure: no message is shown and the user stays on this
+                // screen.
+                var PasswordResult = await Password.DoChangePasswordAsync(change);
                 if (PasswordResult != null)
                 {
                     ShowErrorMessage("Password successfully updated.");

@@ -44,14 +44,13 @@ namespace IxriNor.Views.ChildPassword
         #region Events & Methods (TapSubmitButton)
 
         /// <summary>
-        /// Blocks the UI thread on .Result while waiting for the reset call; the loading flag is
-        /// set before and cleared after, so any exception skips the reset to false.
+        /// Awaits the reset call; the loading flag is set before and cleared after.
         /// </summary>
-        void TapSubmitButton_Tapped(object sender, EventArgs e)
+        async void TapSubmitButton_Tapped(object sender, EventArgs e)
         {
-            // An empty or null address only moves focus to the entry; no request is made and the
-            // loading state is untouched.
-            if (string.IsNullOrEmpty(TextEmailAddress.Text))
+            // An empty, blank or null address only moves focus to the entry; no request is made
+            // and the loading state is untouched.
+            if (string.IsNullOrWhiteSpace(TextEmailAddress.Text))
             {
                 TextEmailAddress.Focus();
                 return;
@@ -62,7 +61,7 @@ namespace IxriNor.Views.ChildPassword
                 LoginLayer login = new LoginLayer() { Username = TextEmailAddress.Text.Trim().ToString() };
                 // Any non-empty result counts as success; an empty or null result leaves the user
                 // on this screen with no message.
-                if(!String.IsNullOrEmpty(helper.DoResetPasswordAsync(login).Result))
+                if(!String.IsNullOrEmpty(await helper.DoResetPasswordAsync(login)))
                 {
                     DependencyService.Get<ToastMessage>().ShowToastMessage("Your new password has been sent to your registered email address.");
                     // Replacing MainPage discards the password page, yet the loading flag is still

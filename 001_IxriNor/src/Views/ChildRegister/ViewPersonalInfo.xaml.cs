@@ -242,9 +242,10 @@ namespace IxriNor.Views.ChildRegister
 
         private void TextZipcode_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Typing a sixth character cuts it back to five. Setting Text re-raises TextChanged
-            // with length 5, which does nothing, so the handler does not loop.
-            if (e.NewTextValue.Length == 6)
+            // Typing a sixth character, or pasting a longer code, cuts it back to five. Setting
+            // Text re-raises TextChanged with length 5, which does nothing, so the handler does not
+            // loop.
+            if (e.NewTextValue.Length > 5)
             {
                 TextZipcode.Text = TextZipcode.Text.Remove(5);
             }

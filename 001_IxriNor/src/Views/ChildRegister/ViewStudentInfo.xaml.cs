@@ -170,9 +170,10 @@ namespace IxriNor.Views.ChildRegister
         void PickerUniversity_SelectedIndexChanged(object sender, EventArgs e)
         {
             // A negative index means the selection was cleared, for example when the items are
-            // cleared after a state change, so the stored UniversityId is left as it was.
+            // cleared after a state change, so the other state's UniversityId is dropped.
             if (PickerUniversity.SelectedIndex < 0)
             {
+                UniversityId = null;
                 return;
             }
             var university = Response.University.Where(x => x.UniversityName.Equals(PickerUniversity.Items[PickerUniversity.SelectedIndex])).FirstOrDefault();

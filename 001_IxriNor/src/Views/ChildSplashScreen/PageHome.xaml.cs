@@ -50,9 +50,10 @@ namespace IxriNor.Views.ChildSplashScreen
             LabelContactUs.TextColor = Color.White;
             LabelFaq.TextColor = Color.White;
             LabelLawEnforcement.TextColor = Color.White;
-            // These recognizers are added on every OnAppearing, so each reappearance of the same
-            // page instance adds another recognizer and handler per stack; one tap then runs the
-            // handler once per appearance.
+            // The recognizers are added on the first appearance only, so one tap runs its handler
+            // once however often the page appears.
+            if (StackRegister.GestureRecognizers.Count > 0)
+                return;
             var TapStackRegister = new TapGestureRecognizer();
             StackRegister.GestureRecognizers.Add(TapStackRegister);
             TapStackRegister.Tapped += TapStackRegister_Tapped;

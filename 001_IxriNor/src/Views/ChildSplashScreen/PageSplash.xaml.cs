@@ -31,8 +31,9 @@ namespace IxriNor.Views.ChildSplashScreen
                 LabelAppName.FontSize = Device.OnPlatform<double>(24, Device.GetNamedSize(NamedSize.Large, LabelAppName), Device.GetNamedSize(NamedSize.Large, LabelAppName));
                 LabelAppVersion.Text = IxriNor.Models.LocalResource.Messages.TextAppVersion;
                 LabelPoweredBy.TextColor = Color.FromHex(Colors.DarkBlue);
-                // Added on every appearance, so repeated appearances stack handlers and one tap
-                // can play the siren and rebuild the popup more than once.
+                // The recognizer of an earlier appearance is removed, so one tap plays the siren
+                // and builds the popup once.
+                ImageEmergencyButton.GestureRecognizers.Clear();
                 var emergencyTapped = new TapGestureRecognizer();
                 ImageEmergencyButton.GestureRecognizers.Add(emergencyTapped);
                 emergencyTapped.Tapped += TapEmergency_Tapped;
