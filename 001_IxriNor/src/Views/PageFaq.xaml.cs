@@ -34,7 +34,7 @@ namespace IxriNor.Views
 			#endregion
 
 			// The FAQ list is rebuilt from fixed text each time the page appears.
-			Temp();
+			SetFaqList();
 		}
 
 		private void TapStackTerms_Tapped(object sender, System.EventArgs e)
@@ -65,12 +65,12 @@ namespace IxriNor.Views
 			#endregion
 		}
 
-		#region Temp
+		#region SetFaqList
 		/// <summary>
 		/// Entries display in the order they are added. The number at the start of each Body is
 		/// part of the text, so reordering means renumbering the strings by hand.
 		/// </summary>
-		private void Temp()
+		private void SetFaqList()
 		{
 			List<SampleFaq> sampleFaqs = new List<SampleFaq>();
 			sampleFaqs.Add(new SampleFaq

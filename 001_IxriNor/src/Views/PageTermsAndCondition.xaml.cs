@@ -30,7 +30,7 @@ namespace IxriNor.Views
             StackBack.GestureRecognizers.Add(tapBackKey);
             tapBackKey.Tapped += TapBackKey_Tapped;
 
-            Temp();
+            SetTermsList();
         }
 
         void TapBackKey_Tapped(object sender, EventArgs e)
@@ -59,7 +59,7 @@ namespace IxriNor.Views
         /// written into each Body, so adding or reordering entries means renumbering the strings by
         /// hand.
         /// </summary>
-        void Temp()
+        void SetTermsList()
         {
             var ItemFaq = new List<SampleFaq>();
             ItemFaq.Add(new SampleFaq

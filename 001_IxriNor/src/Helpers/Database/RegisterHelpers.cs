@@ -50,10 +50,7 @@ namespace IxriNor.Helpers.Database
             return IsSuccess;
         }
 
-        /// <summary>
-        /// The parameter is named CountryId, but the endpoint sends it as StateId.
-        /// </summary>
-        public static async Task<bool> GetCityAsync(string CountryId)
+        public static async Task<bool> GetCityAsync(string StateId)
         {
             bool IsSuccess = false;
 
@@ -61,7 +58,7 @@ namespace IxriNor.Helpers.Database
             // handle null.
             Response.City = null;
 
-            var response = await Connection.GetConnection(string.Format(ApiEndPoint.GetCity, CountryId));
+            var response = await Connection.GetConnection(string.Format(ApiEndPoint.GetCity, StateId));
 
             if (response != null)
             {
