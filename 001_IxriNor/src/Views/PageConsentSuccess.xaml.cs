@@ -23,7 +23,7 @@ namespace IxriNor.Views
 			ImageArray = ImageArr;
 			AdURL = LinkArr;
 
-			if (ImageArray != null && ImageArray.Length > 0 && !string.IsNullOrEmpty(Convert.ToString(ImageArray[0])))
+			if (ImageArray != null && ImageArray.Length > 0 && !string.IsNullOrEmpty(ImageArray[0]))
 			{
 				imgAds.Source = ImageSource.FromUri(new Uri(ImageArray[0]));
 				// imageCount points one past the image on screen, so after the first image it is
@@ -95,7 +95,7 @@ namespace IxriNor.Views
 			try {
 				// imageCount - 1 is the index of the image now shown, so the link matches it. Any
 				// failure here ends in the alert.
-				Device.OpenUri(new Uri(AdURL[imageCount - 1].ToString()));
+				Device.OpenUri(new Uri(AdURL[imageCount - 1]));
 			} catch(Exception)
 			{
 				DisplayAlert("Error", "URL Not in Proper Format", "Ok");

@@ -25,7 +25,7 @@ namespace IxriNor.Views
             LabelConsent.Text = Models.LocalResource.Messages.TextConsentList.ToUpper();
             LabelDescription.Text = Models.LocalResource.Messages.TextRemoveConsent;
             GridHeader.BackgroundColor = Color.FromHex(Constants.Colors.DarkBlue);
-            TextNext.Text = Models.LocalResource.Messages.TextRemoveConsent.ToUpper().ToString();
+            TextNext.Text = Models.LocalResource.Messages.TextRemoveConsent.ToUpper();
             TextNext.TextColor = Color.Red;
 
             LabelCancel.Text = Models.LocalResource.Messages.TextCancel;

@@ -38,9 +38,6 @@ namespace IxriNor.Helpers.Database
         /// </summary>
         public async Task<bool> SendEmergency()
         {
-
-            var token = Response.Login.Token;
-
             var keyValuePairs = new FormUrlEncodedContent(new[]
                                  {
                                     new KeyValuePair<string, string>("Latitude" , Globals.location.Latitude.ToString(CultureInfo.InvariantCulture)),

@@ -83,8 +83,8 @@ namespace IxriNor.Views.ChildPassword
                 ChangePassword change = new ChangePassword
                 {
                     Token = FirstLogin ? Response.FirstLoginData.Token : Response.Login.Token,
-                    NewPassword = TextNewPassword.Text.ToString().Trim(),
-                    OldPassword = TextOldPassword.Text.ToString().Trim()
+                    NewPassword = TextNewPassword.Text.Trim(),
+                    OldPassword = TextOldPassword.Text.Trim()
                 };
                 PasswordHelpers Password = new PasswordHelpers();
                 // A null result means failure: no message is shown and the user stays on this
@@ -99,8 +99,8 @@ namespace IxriNor.Views.ChildPassword
                         // token used for the change.
                         var result = new LoginLayer
                         {
-                            Username = TextUsername.Text.ToString().Trim(),
-                            Password = TextNewPassword.Text.ToString().Trim()
+                            Username = TextUsername.Text.Trim(),
+                            Password = TextNewPassword.Text.Trim()
                         };
                         var LoginResult = await Login.DoLoginAsync(result);
                         if (LoginResult)

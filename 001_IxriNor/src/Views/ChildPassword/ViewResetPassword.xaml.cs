@@ -58,7 +58,7 @@ namespace IxriNor.Views.ChildPassword
             PagePassword.SetLoadingVisibility(true);
 
             PasswordHelpers helper = new PasswordHelpers();
-                LoginLayer login = new LoginLayer() { Username = TextEmailAddress.Text.Trim().ToString() };
+                LoginLayer login = new LoginLayer() { Username = TextEmailAddress.Text.Trim() };
                 // Any non-empty result counts as success; an empty or null result leaves the user
                 // on this screen with no message.
                 if(!String.IsNullOrEmpty(await helper.DoResetPasswordAsync(login)))
