@@ -110,9 +110,8 @@ namespace IxriNor.Helpers.Database
                 else
                     DependencyService.Get<ToastMessage>().ShowToastMessage(response.Content.ReadAsStringAsync().Result);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var k = ex.Message;
             }
 
             return null;

@@ -273,9 +273,8 @@ namespace IxriNor.Views.ChildRegister
                     Response.Register.StateOfuniver = StateUnivId;
                     Application.Current.MainPage = new EulaScreen();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    var message = ex.Message;
                 }
             }
         }
